@@ -40,11 +40,14 @@ public class GameplayManager : MonoBehaviour
     public GameObject infoPanel;
     public GameObject targetVehicle;
     bool adBool = true;
+    public static GameplayManager gsh;
+    public GameObject[] imgfalser;
     /// <summary>
     /// Enables the environment in Awake, so it is already active before any Start method runs.
     /// </summary>
     void Awake()
     {
+        gsh = this;
         Environment.SetActive(true);
     }
     /// <summary>
@@ -238,6 +241,10 @@ public class GameplayManager : MonoBehaviour
         {
             infoPanel.SetActive(false);
         }
+    }
+    public void levelFail_CompleteStatusEvent(bool status)
+    {
+        StartCoroutine(LevelStatus(status));
     }
     public void OtherClassCalling()
     {

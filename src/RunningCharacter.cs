@@ -6,7 +6,7 @@ public class RunningCharacter : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        GMP_GO = FindObjectOfType<GameplayScript_Handler>().gameObject;
+        GMP_GO = FindObjectOfType<GameplayManager>().gameObject;
     }
 
     // Update is called once per frame
@@ -24,7 +24,7 @@ public class RunningCharacter : MonoBehaviour
         if(other.tag=="Player")
         {
             gameObject.GetComponent<Invector.v_AIController>().patrolSpeed = 0;
-            GMP_GO.GetComponent<GameplayScript_Handler>().levelFail_CompleteStatusEvent(true);
+            GMP_GO.GetComponent<GameplayManager>().levelFail_CompleteStatusEvent(true);
         }
     }
 }

@@ -14,7 +14,7 @@ public class TargetController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        GMP_GO = FindObjectOfType<GameplayScript_Handler>().gameObject;
+        GMP_GO = FindObjectOfType<GameplayManager>().gameObject;
         if(gameObject.GetComponent<RCC_CarControllerV3>()!=null)
         {
             isRCC_Controlled = true;
@@ -43,7 +43,7 @@ public class TargetController : MonoBehaviour
             if (isTargetPoint)
             {
                 // A target point completes the level on contact.
-                GMP_GO.GetComponent<GameplayScript_Handler>().levelFail_CompleteStatusEvent(true);
+                GMP_GO.GetComponent<GameplayManager>().levelFail_CompleteStatusEvent(true);
                 Debug.Log("WTF");
             }
             // A target with no warning, challan or running flag disappears on first contact.
@@ -53,12 +53,12 @@ public class TargetController : MonoBehaviour
             }
             if (isWarningVehicle && !isRCC_Controlled)
             {
-                GMP_GO.GetComponent<GameplayScript_Handler>().warningBtn.SetActive(true);
+                GMP_GO.GetComponent<GameplayManager>().warningBtn.SetActive(true);
 
             }
             if (isChallanVehicle && !isRCC_Controlled)
             {
-                GMP_GO.GetComponent<GameplayScript_Handler>().challanBtn.SetActive(true);
+                GMP_GO.GetComponent<GameplayManager>().challanBtn.SetActive(true);
             }
             // Disables the AI and car controllers so an RCC-driven warning vehicle halts beside
             // the player.
@@ -67,11 +67,11 @@ public class TargetController : MonoBehaviour
                 Debug.Log("Controll Deactivate");
                 gameObject.GetComponent<RCC_AICarController>().enabled = false;
                 gameObject.GetComponent<RCC_CarControllerV3>().enabled = false;
-                GMP_GO.GetComponent<GameplayScript_Handler>().warningBtn.SetActive(true);
+                GMP_GO.GetComponent<GameplayManager>().warningBtn.SetActive(true);
             }
             if(isRunning)
             {
-                GMP_GO.GetComponent<GameplayScript_Handler>().RunningDriver();
+                GMP_GO.GetComponent<GameplayManager>().RunningDriver();
             }
         }
     }
@@ -85,16 +85,16 @@ public class TargetController : MonoBehaviour
         {
             if (isWarningVehicle)
             {
-                GMP_GO.GetComponent<GameplayScript_Handler>().warningBtn.SetActive(false);
+                GMP_GO.GetComponent<GameplayManager>().warningBtn.SetActive(false);
             }
             if (isChallanVehicle)
             {
-                GMP_GO.GetComponent<GameplayScript_Handler>().challanBtn.SetActive(false);
+                GMP_GO.GetComponent<GameplayManager>().challanBtn.SetActive(false);
             }
             if (isRCC_Controlled && isWarningVehicle)
             {
                 gameObject.GetComponent<RCC_AICarController>().enabled = false;
-                GMP_GO.GetComponent<GameplayScript_Handler>().warningBtn.SetActive(false);
+                GMP_GO.GetComponent<GameplayManager>().warningBtn.SetActive(false);
             }
         }
     }

@@ -24,7 +24,7 @@ public class VehicleEnterExit : MonoBehaviour
     {
         // References are looked up at runtime, replacing any Inspector values.
         mainCharacter = FindObjectOfType<Invector.CharacterController.vThirdPersonController>().gameObject;
-        GMP_GO = FindObjectOfType<GameplayScript_Handler>().gameObject;
+        GMP_GO = FindObjectOfType<GameplayManager>().gameObject;
         TPS_Camera = FindObjectOfType<vThirdPersonCamera>().gameObject;
         RCC_Camera = FindObjectOfType<RCC_Camera>().gameObject;
         // The RCC camera starts off so the third-person camera shows the view.
@@ -46,14 +46,14 @@ public class VehicleEnterExit : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            GMP_GO.GetComponent<GameplayScript_Handler>().enterBtn.SetActive(true);
+            GMP_GO.GetComponent<GameplayManager>().enterBtn.SetActive(true);
         }
     }
     private void OnTriggerExit(Collider other)
     {
         if (other.tag == "Player")
         {
-            GMP_GO.GetComponent<GameplayScript_Handler>().enterBtn.SetActive(false);
+            GMP_GO.GetComponent<GameplayManager>().enterBtn.SetActive(false);
         }
     }
 
@@ -80,11 +80,11 @@ public class VehicleEnterExit : MonoBehaviour
         mainCharacter.SetActive(false);
         mainCharacter.transform.SetParent(gameObject.transform);
         // Hides these images while driving; ExitingVehicle turns them back on.
-        for (int a=0; a < GameplayScript_Handler.gsh.imgfalser.Length; a++)
+        for (int a=0; a < GameplayManager.gsh.imgfalser.Length; a++)
         {
-            GameplayScript_Handler.gsh.imgfalser[a].GetComponentInChildren<Image>().enabled = false;
+            GameplayManager.gsh.imgfalser[a].GetComponentInChildren<Image>().enabled = false;
         }
-        GMP_GO.GetComponent<GameplayScript_Handler>().enterBtn.SetActive(false);
+        GMP_GO.GetComponent<GameplayManager>().enterBtn.SetActive(false);
         StartCoroutine(OnEnterCompletion());
     }
 
@@ -96,7 +96,7 @@ public class VehicleEnterExit : MonoBehaviour
     {
         yield return new WaitForSeconds(3);
         gameObject.GetComponent<RCC_CarControllerV3>().enabled = true;
-        GMP_GO.GetComponent<GameplayScript_Handler>().RCC_UI.SetActive(true);
+        GMP_GO.GetComponent<GameplayManager>().RCC_UI.SetActive(true);
         EE_Camera.SetActive(false);
         RCC_Camera.SetActive(true);
         yield return null;
@@ -109,12 +109,12 @@ public class VehicleEnterExit : MonoBehaviour
     {
         EnteringCharacter.GetComponent<Animator>().SetBool("Exit", true);
         EnteringCharacter.GetComponent<Animator>().SetBool("Enter", false);
-        GMP_GO.GetComponent<GameplayScript_Handler>().RCC_UI.SetActive(false);
+        GMP_GO.GetComponent<GameplayManager>().RCC_UI.SetActive(false);
         gameObject.GetComponent<RCC_CarControllerV3>().enabled = false;
-        GMP_GO.GetComponent<GameplayScript_Handler>().exitBtn.SetActive(false);
-        for(int a=0; a <GameplayScript_Handler.gsh.imgfalser.Length;a++)
+        GMP_GO.GetComponent<GameplayManager>().exitBtn.SetActive(false);
+        for(int a=0; a <GameplayManager.gsh.imgfalser.Length;a++)
         {
-            GameplayScript_Handler.gsh.imgfalser[a].GetComponentInChildren<Image>().enabled = true;
+            GameplayManager.gsh.imgfalser[a].GetComponentInChildren<Image>().enabled = true;
         }
         EE_Camera.SetActive(true);
         RCC_Camera.SetActive(false);
@@ -133,7 +133,7 @@ public class VehicleEnterExit : MonoBehaviour
         EnteringCharacter.SetActive(false);
         mainCharacter.SetActive(true);
         mainCharacter.transform.SetParent(null);
-        GMP_GO.GetComponent<GameplayScript_Handler>().TPS_UI.SetActive(true);
+        GMP_GO.GetComponent<GameplayManager>().TPS_UI.SetActive(true);
         EE_Camera.SetActive(false);
         TPS_Camera.SetActive(true);
     }
