@@ -57,6 +57,7 @@ public class GameplayManager : MonoBehaviour
     void Start()
     {
         StartCoroutine(Loading());
+        totalCash = PlayerPrefs.GetFloat("TotalCash");
         player = FindObjectOfType<vThirdPersonController>().gameObject;
         if (!activeCar)
         {
@@ -286,6 +287,7 @@ public class GameplayManager : MonoBehaviour
     {
         targetVehicle.GetComponent<TargetController>().driver.SetActive(true);
         instructionText.SetActive(true);
+        StartCoroutine(TextDisable());
     }
     IEnumerator TextDisable()
     {

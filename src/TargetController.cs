@@ -71,6 +71,7 @@ public class TargetController : MonoBehaviour
             }
             if(isRunning)
             {
+                GMP_GO.GetComponent<GameplayManager>().targetVehicle = gameObject;
                 GMP_GO.GetComponent<GameplayManager>().RunningDriver();
             }
         }

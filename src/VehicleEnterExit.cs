@@ -97,6 +97,7 @@ public class VehicleEnterExit : MonoBehaviour
         yield return new WaitForSeconds(3);
         gameObject.GetComponent<RCC_CarControllerV3>().enabled = true;
         GMP_GO.GetComponent<GameplayManager>().RCC_UI.SetActive(true);
+        GMP_GO.GetComponent<GameplayManager>().exitBtn.SetActive(true);
         EE_Camera.SetActive(false);
         RCC_Camera.SetActive(true);
         yield return null;
