@@ -42,6 +42,7 @@ public class GameplayManager : MonoBehaviour
     bool adBool = true;
     public static GameplayManager gsh;
     public GameObject[] imgfalser;
+    bool isLevelComplete;
     /// <summary>
     /// Enables the environment in Awake, so it is already active before any Start method runs.
     /// </summary>
@@ -81,6 +82,8 @@ public class GameplayManager : MonoBehaviour
     /// </summary>
     IEnumerator LevelStatus(bool status)
     {
+        // Completing stops the level timer, so it can no longer fail the level.
+        isLevelComplete |= status;
         activeCar.GetComponent<Rigidbody>().drag = 5;
         yield return new WaitForSeconds(4f);
         AudioListener.pause = true;
@@ -150,7 +153,7 @@ public class GameplayManager : MonoBehaviour
     IEnumerator LevelTimer()
     {
         yield return new WaitForSeconds(0.5f);
-        while (levelTimer >= 0)
+        while (levelTimer >= 0 && !isLevelComplete)
         {
             levelTimer -= Time.deltaTime;
             // The int cast binds before the division, so whole seconds split into minutes and

@@ -29,7 +29,9 @@ public class VehicleEnterExit : MonoBehaviour
         RCC_Camera = FindObjectOfType<RCC_Camera>().gameObject;
         // The RCC camera starts off so the third-person camera shows the view.
         RCC_Camera.SetActive(false);
-        sittingCharDefaultPos = EnteringCharacter;
+        // A copy of the seat's pose that moves with the car, for the reset after exiting.
+        sittingCharDefaultPos = new GameObject("SittingCharDefaultPos");
+        sittingCharDefaultPos.transform.SetParent(EnteringCharacter.transform.parent);
         sittingCharDefaultPos.transform.position = EnteringCharacter.transform.position;
         sittingCharDefaultPos.transform.rotation = EnteringCharacter.transform.rotation;
     }
@@ -37,7 +39,8 @@ public class VehicleEnterExit : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(Input.GetKeyDown(KeyCode.O))
+        // O exits only while this car is being driven, like the exit button.
+        if(Input.GetKeyDown(KeyCode.O) && gameObject.GetComponent<RCC_CarControllerV3>().enabled)
         {
             ExitingVehicle();
         }

@@ -66,6 +66,11 @@ public class LevelTests
         Play("wait 4");
         Assert.True(On("LevelFailedPanel") && AudioListener.pause);
         Assert.False(On("LevelCompletePanel") || PlayerPrefs.HasKey("TotalCash") || PlayerPrefs.HasKey("L01"));
+
+        Game.Start("01");
+        Get<GameplayManager>("GameplayManager").levelTimer = 2;
+        Play("wait 3", "move Player 0 0 -29", "wait 8");
+        Assert.True(On("LevelCompletePanel") && !On("LevelFailedPanel"));
     }
 
     [Fact]
@@ -129,12 +134,17 @@ public class LevelTests
     [Fact]
     public void ExitingPutsThePlayerBesideTheCarWhereItWasDriven()
     {
-        Play("wait 3", "move Player 8 0 0", "click GameplayManager CarEnterBtn", "wait 3", "move PlayerCar 50 0 -10", "key O", "wait 0.1");
+        Play("wait 3", "key O", "wait 0.1");
+        Assert.False(On("EECamera"));
+        Play("move Player 8 0 0", "click GameplayManager CarEnterBtn", "wait 0.5", "key O", "wait 2.6");
+        Assert.True(On("RCCCamera") && !On("Player"));
+        Play("move PlayerCar 50 0 -10", "key O", "wait 0.1");
         var animator = Get<Animator>("SeatedCharacter");
         Assert.True(animator.GetBool("Exit") && !animator.GetBool("Enter"));
         Assert.True(!On("RCC_UI") && !On("ExitBtn") && On("EECamera") && !On("RCCCamera") && !On("Player"));
         Assert.True(Get<Image>("MiniMap").enabled && !Get<RCC_CarControllerV3>("PlayerCar").enabled);
-        Play("wait 2");
+        Play("move SeatedCharacter 53 0 -10", "wait 2");
+        Assert.Equal(50f, Game.Find("SeatedCharacter").transform.position.x);
         var player = Game.Find("Player").transform;
         Assert.True(On("Player") && player.parent == null && On("TPS_UI") && On("TPSCamera"));
         Assert.Equal(48f, player.position.x);
