@@ -40,7 +40,7 @@ public class GameplayManager : MonoBehaviour
     public GameObject infoPanel;
     public GameObject targetVehicle;
     bool adBool = true;
-    public static GameplayManager gsh;
+    public static GameplayManager instance;
     public GameObject[] imgfalser;
     bool isLevelComplete;
     /// <summary>
@@ -48,7 +48,7 @@ public class GameplayManager : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        gsh = this;
+        instance = this;
         Environment.SetActive(true);
     }
     /// <summary>

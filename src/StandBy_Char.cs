@@ -29,7 +29,7 @@ public class StandBy_Char : MonoBehaviour
         // it in place.
         if(other.tag =="PlayerCar")
         {
-            GameplayManager.gsh.levelFail_CompleteStatusEvent(false);
+            GameplayManager.instance.levelFail_CompleteStatusEvent(false);
             GameObject.FindGameObjectWithTag("PlayerCar").GetComponent<Rigidbody>().isKinematic = true;
         }
     }

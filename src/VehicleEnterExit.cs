@@ -83,9 +83,9 @@ public class VehicleEnterExit : MonoBehaviour
         mainCharacter.SetActive(false);
         mainCharacter.transform.SetParent(gameObject.transform);
         // Hides these images while driving; ExitingVehicle turns them back on.
-        for (int a=0; a < GameplayManager.gsh.imgfalser.Length; a++)
+        for (int a=0; a < GameplayManager.instance.imgfalser.Length; a++)
         {
-            GameplayManager.gsh.imgfalser[a].GetComponentInChildren<Image>().enabled = false;
+            GameplayManager.instance.imgfalser[a].GetComponentInChildren<Image>().enabled = false;
         }
         GMP_GO.GetComponent<GameplayManager>().enterBtn.SetActive(false);
         StartCoroutine(OnEnterCompletion());
@@ -116,9 +116,9 @@ public class VehicleEnterExit : MonoBehaviour
         GMP_GO.GetComponent<GameplayManager>().RCC_UI.SetActive(false);
         gameObject.GetComponent<RCC_CarControllerV3>().enabled = false;
         GMP_GO.GetComponent<GameplayManager>().exitBtn.SetActive(false);
-        for(int a=0; a <GameplayManager.gsh.imgfalser.Length;a++)
+        for(int a=0; a <GameplayManager.instance.imgfalser.Length;a++)
         {
-            GameplayManager.gsh.imgfalser[a].GetComponentInChildren<Image>().enabled = true;
+            GameplayManager.instance.imgfalser[a].GetComponentInChildren<Image>().enabled = true;
         }
         EE_Camera.SetActive(true);
         RCC_Camera.SetActive(false);
