@@ -158,8 +158,7 @@ public class GameplayManager : MonoBehaviour
             levelTimer -= Time.deltaTime;
             // The int cast binds before the division, so whole seconds split into minutes and
             // seconds: 125.7 becomes "2:05".
-            string clockFormat = string.Format("{0}:{1:00}", (int)levelTimer / 60, (int)levelTimer % 60);
-            levelTimerText.text = clockFormat;
+            levelTimerText.text = string.Format("{0}:{1:00}", (int)levelTimer / 60, (int)levelTimer % 60);
             if (levelTimer <= 0)
             {
                 // Reaching zero fails the level.
