@@ -7,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job played through example/'s level scene with the lines a player types. The engine
-/// stand-in's state is static, so every test starts from the same settings.
+/// Each part of a level played through example/'s level scene with the lines a player types. The
+/// engine stand-in's state is static, so every test starts from the same settings.
 /// </summary>
 public class LevelTests
 {
