@@ -69,8 +69,9 @@ public static class Game
                 Find(word[1]).SendMessage(word[2]);
                 break;
             case "hit":
-                Find(word[1]).GetComponent<Rigidbody>().velocity = Vector3.forward * Number(word[2]);
-                Find(word[1]).SendMessage("OnCollisionEnter", new Collision());
+                var hit = Find(word[1]);
+                hit.GetComponent<Rigidbody>().velocity = Vector3.forward * Number(word[2]);
+                hit.SendMessage("OnCollisionEnter", new Collision());
                 break;
             case "show":
                 var shown = Find(word[1]);
